@@ -1,0 +1,265 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Collections;
+using System.Reflection;
+namespace Microsoft.Office.Interop.Outlook {
+	#region Enums
+	#pragma warning disable 1591
+
+	/// <summary>
+	/// These enums carry type identifiers so that the embedded declarations are matched by GUID to
+	/// the mail client's own types, not by assembly.
+	/// </summary>
+	[ComVisible(true)]
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlEditorType")]
+	[ComConversionLossAttribute()]
+	[Guid("00062FF9-0000-0000-C000-000000000046")]
+	public enum OlEditorType
+	{
+		olEditorText = 1,
+		olEditorHTML = 2,
+		olEditorRTF = 3,
+		olEditorWord = 4,
+	}
+	[ComVisible(true)]
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlInspectorClose")]
+	[ComConversionLossAttribute()]
+	[Guid("00062F93-0000-0000-C000-000000000046")]
+	public enum OlInspectorClose
+	{
+		/// <summary>
+		/// The value passed to _MailItem.Close decides whether pending edits are saved, discarded
+		/// or prompted for.
+		/// </summary>
+		olSave = 0,
+		olDiscard = 1,
+		olPromptForSave = 2,
+	}
+	[ComVisible(true)]
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlItemType")]
+	[ComConversionLossAttribute()]
+	[Guid("0006200A-0000-0000-C000-000000000046")]
+	public enum OlItemType
+	{
+		/// <summary>
+		/// The gap after 7 is deliberate; 11 and 12 must keep their exact values.
+		/// </summary>
+		olMailItem = 0,
+		olAppointmentItem = 1,
+		olContactItem = 2,
+		olTaskItem = 3,
+		olJournalItem = 4,
+		olNoteItem = 5,
+		olPostItem = 6,
+		olDistributionListItem = 7,
+		olMobileItemSMS = 11,
+		olMobileItemMMS = 12,
+	}
+
+	#pragma warning restore 1591
+	#endregion
+
+	#region Delegates
+	#pragma warning disable 1591
+
+	/// <summary>
+	/// Setting Cancel to true in the handler stops the item from being sent.
+	/// </summary>
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ApplicationEvents_11_ItemSendEventHandler")]
+	public delegate void ApplicationEvents_11_ItemSendEventHandler([In, MarshalAs(UnmanagedType.IDispatch)] object Item, [In, Out] ref bool Cancel);
+
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_InlineResponseCloseEventHandler")]
+	public delegate void ExplorerEvents_10_InlineResponseCloseEventHandler();
+
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_InlineResponseEventHandler")]
+	public delegate void ExplorerEvents_10_InlineResponseEventHandler([MarshalAs(UnmanagedType.IDispatch)] object Item);
+
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ExplorerEvents_10_SelectionChangeEventHandler")]
+	public delegate void ExplorerEvents_10_SelectionChangeEventHandler();
+
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.InspectorEvents_CloseEventHandler")]
+	public delegate void InspectorEvents_CloseEventHandler();
+
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.InspectorsEvents_NewInspectorEventHandler")]
+	public delegate void InspectorsEvents_NewInspectorEventHandler([In, MarshalAs(UnmanagedType.Interface)] Inspector Inspector);
+
+	/// <summary>
+	/// Setting Cancel to true here keeps the attachment from being added.
+	/// </summary>
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.ItemEvents_10_BeforeAttachmentAddEventHandler")]
+	public delegate void ItemEvents_10_BeforeAttachmentAddEventHandler([In, MarshalAs(UnmanagedType.Interface)] Attachment Attachment, [In, Out] ref bool Cancel);
+
+	#pragma warning restore 1591
+	#endregion
+
+	#region Interfaces
+	#pragma warning disable 1591
+
+	/// <summary>
+	/// Late-bound dispatch interface: each member is called through its DispId, so the ids, not the
+	/// member order, must match.
+	/// </summary>
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063007-0000-0000-c000-000000000046"), TypeLibType((short)4432)]
+	public interface Attachment
+	{
+		[DispId(14084)]
+		string FileName
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(14084)] get;
+		}
+		[DispId(105)]
+		void Delete();
+		[DispId(104)]
+		void SaveAsFile([In, MarshalAs(UnmanagedType.BStr)] string Path);
+	}
+
+	/// <summary>
+	/// DefaultMember makes Item the indexer target; enumeration comes through IEnumerable.
+	/// </summary>
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, TypeLibType((short)4160), InterfaceType((short)2), Guid("0006303c-0000-0000-c000-000000000046"), DefaultMember("Item")]
+	public interface Attachments : IEnumerable
+	{
+		/// <summary>
+		/// Only Source is required; the optional arguments are left unset when omitted.
+		/// </summary>
+		[DispId(101)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		Attachment Add([In, MarshalAs(UnmanagedType.Struct)] object Source, [In, MarshalAs(UnmanagedType.Struct), Optional] object Type, [In, MarshalAs(UnmanagedType.Struct), Optional] object Position, [In, MarshalAs(UnmanagedType.Struct), Optional] object DisplayName);
+	}
+
+
+	/// <summary>
+	/// Declares only EntryID; the other folder members are reached through no call here.
+	/// </summary>
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063006-0000-0000-C000-000000000046"), TypeLibType((short)4432)]
+	public interface MAPIFolder
+	{
+		[DispId(61470)]
+		string EntryID
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(61470)] get;
+		}
+	}
+
+
+	/// <summary>
+	/// The getter and setter of one property share its DispId, and a wrong id calls a different
+	/// member at run time.
+	/// </summary>
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063034-0000-0000-c000-000000000046"), TypeLibType((short)4160)]
+	public interface _MailItem
+	{
+		[DispId(3588)]
+		string To
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(3588)] get;
+			[param: In]
+			[param: MarshalAs(UnmanagedType.BStr)]
+			[DispId(3588)] set;
+		}
+		[DispId(63508)]
+		Recipients Recipients
+		{
+			[return: MarshalAs(UnmanagedType.Interface)]
+			[DispId(63508)] get;
+		}
+		[DispId(63509)]
+		Attachments Attachments
+		{
+			[return: MarshalAs(UnmanagedType.Interface)]
+			[DispId(63509)] get;
+		}
+		[DispId(37120)]
+		string Body
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(37120)] get;
+			[param: In]
+			[param: MarshalAs(UnmanagedType.BStr)]
+			[DispId(37120)] set;
+		}
+		[DispId(61470)]
+		string EntryID
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(61470)] get;
+		}
+		/// <summary>
+		/// GetInspector is a property in the type library, so it is declared as one even though its
+		/// name reads like a method.
+		/// </summary>
+		[DispId(61502)]
+		Inspector GetInspector
+		{
+			[return: MarshalAs(UnmanagedType.Interface)]
+			[DispId(61502)] get;
+		}
+		[DispId(64253)]
+		PropertyAccessor PropertyAccessor
+		{
+			[return: MarshalAs(UnmanagedType.Interface)]
+			[DispId(64253)] get;
+		}
+
+		[DispId(61475)]
+		void Close([In] OlInspectorClose SaveMode);
+		[DispId(61606)]
+		void Display([In, MarshalAs(UnmanagedType.Struct), Optional] object Modal);
+		[DispId(61512)]
+		void Save();
+
+		[DispId(61557)]
+		void Send();
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), TypeLibType((short)4160), InterfaceType((short)2), ComConversionLoss, Guid("00063045-0000-0000-c000-000000000046")]
+	public interface Recipient
+	{
+		[DispId(12291)]
+		string Address
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(12291)] get;
+		}
+		[DispId(12289)]
+		string Name
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(12289)] get;
+		}
+	}
+
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, TypeLibType((short)4160), InterfaceType((short)2), Guid("00063087-0000-0000-c000-000000000046")]
+	public interface Selection : IEnumerable
+	{
+		[DispId(80)]
+		int Count
+		{
+			[DispId(80)] get;
+		}
+		/// <summary>
+		/// DispId 0 is the default member, so indexing calls Item; the index is passed as a
+		/// VARIANT.
+		/// </summary>
+		[DispId(0)]
+		object this[[In, MarshalAs(UnmanagedType.Struct)] object Index]
+		{
+			[return: MarshalAs(UnmanagedType.IDispatch)]
+			[DispId(0)] get;
+		}
+	}
+
+	#pragma warning restore 1591
+	#endregion
+}
