@@ -30,7 +30,7 @@ namespace AWSApi
         /// Returns at once; completeCallback runs on a background thread and always fires exactly
         /// once, whether the upload succeeds, fails or is cancelled.
         /// </summary>
-        public void UploadFileAsync(string filePath, Action<bool, string> completeCallback, ref Action triggerCancel, string fileName = null, Action<long, long> progressCallback = null, Action<Exception> writeException = null)
+        public void UploadFileAsync(string filePath, Action<bool, string> completeCallback, out Action triggerCancel, string fileName = null, Action<long, long> progressCallback = null, Action<Exception> writeException = null)
         {
             // Without an explicit name, the stored name is the local file name.
             fileName = fileName ?? Path.GetFileName(filePath);

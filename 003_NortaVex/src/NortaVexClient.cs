@@ -275,6 +275,11 @@ namespace NortaVex
         #region Private Methods
 
         /// <summary>
+        /// The service's address; the setting NORTAVEX_API_URL points the client at another server.
+        /// </summary>
+        private static string _apiUrl = Environment.GetEnvironmentVariable("NORTAVEX_API_URL") ?? "https://api.docshare.example";
+
+        /// <summary>
         /// Request timeout in milliseconds, so 20000 is 20 seconds, shared by all GET and POST
         /// calls.
         /// </summary>
@@ -286,7 +291,7 @@ namespace NortaVex
         private static RestRequestAsyncHandle GetAsync<TResponse>(string uri, string authToken,
             Action<IRestResponse<TResponse>, RestRequestAsyncHandle> callback)
         {
-            var client = new RestClient("https://api.docshare.example");
+            var client = new RestClient(_apiUrl);
             client.UserAgent = "Alnovio Add-in for MS Outlook";
             var request = new RestRequest(uri, Method.GET);
             request.RequestFormat = DataFormat.Json;
@@ -306,7 +311,7 @@ namespace NortaVex
         private static RestRequestAsyncHandle PostAsync<TResponse>(string uri, string data,
             Action<IRestResponse<TResponse>, RestRequestAsyncHandle> callback, string authToken = null)
         {
-            var client = new RestClient("https://api.docshare.example");
+            var client = new RestClient(_apiUrl);
             client.UserAgent = "Alnovio Add-in for MS Outlook";
             var request = new RestRequest(uri, Method.POST);
             request.RequestFormat = DataFormat.Json;
