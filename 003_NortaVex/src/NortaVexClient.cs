@@ -277,7 +277,10 @@ namespace NortaVex
         /// <summary>
         /// The service's address; the setting NORTAVEX_API_URL points the client at another server.
         /// </summary>
-        private static string _apiUrl = Environment.GetEnvironmentVariable("NORTAVEX_API_URL") ?? "https://api.docshare.example";
+        private static string ApiUrl
+        {
+            get { return Environment.GetEnvironmentVariable("NORTAVEX_API_URL") ?? "https://api.docshare.example"; }
+        }
 
         /// <summary>
         /// Request timeout in milliseconds, so 20000 is 20 seconds, shared by all GET and POST
@@ -291,7 +294,7 @@ namespace NortaVex
         private static RestRequestAsyncHandle GetAsync<TResponse>(string uri, string authToken,
             Action<IRestResponse<TResponse>, RestRequestAsyncHandle> callback)
         {
-            var client = new RestClient(_apiUrl);
+            var client = new RestClient(ApiUrl);
             client.UserAgent = "Alnovio Add-in for MS Outlook";
             var request = new RestRequest(uri, Method.GET);
             request.RequestFormat = DataFormat.Json;
@@ -311,7 +314,7 @@ namespace NortaVex
         private static RestRequestAsyncHandle PostAsync<TResponse>(string uri, string data,
             Action<IRestResponse<TResponse>, RestRequestAsyncHandle> callback, string authToken = null)
         {
-            var client = new RestClient(_apiUrl);
+            var client = new RestClient(ApiUrl);
             client.UserAgent = "Alnovio Add-in for MS Outlook";
             var request = new RestRequest(uri, Method.POST);
             request.RequestFormat = DataFormat.Json;

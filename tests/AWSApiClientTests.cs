@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using AWSApi;
+using Xunit;
+
+namespace Alnovio.Tests
+{
+    [Collection("DocShare")]
+    public class AWSApiClientTests
+    {
+        private readonly DocShareServer _server;
+
+        public AWSApiClientTests(DocShareServer server)
+        {
+            _server = server;
+        }
+
+        private Tuple<bool, string> Upload(string path, Action<long, long> progress, Action<Exception> writeException)
+        {
+            Action cancel;
+            var result = DocShareServer.Call<Tuple<bool, string>>(done =>
+                new AWSApiClient("alnovio-files", "pool").UploadFileAsync(path, (ok, key) => done(Tuple.Create(ok, key)), out cancel, "report.bin", progress, writeException));
+            return result;
+        }
+
+        [Fact]
+        public void UploadStoresTheFileUnderTheDatedKey()
+        {
+            var path = Path.GetTempFileName();
+            var bytes = new byte[300000];
+            new Random(1).NextBytes(bytes);
+            File.WriteAllBytes(path, bytes);
+            long transferred = 0;
+            Exception written = null;
+
+            var result = Upload(path, (done, total) => transferred = done, ex => written = ex);
+
+            Assert.Null(written);
+            Assert.True(result.Item1);
+            Assert.Matches(new Regex("^alnovio-files/" + DateTime.Now.ToString("yyyyMMdd") + "[a-z0-9]{8}/report.bin$"), result.Item2);
+            Assert.Equal(bytes.Length, transferred);
+            using (var client = new System.Net.WebClient())
+            {
+                Assert.Equal(bytes, client.DownloadData(_server.Url + "/" + result.Item2));
+            }
+        }
+
+        [Fact]
+        public void FailedUploadReportsFalseAndTheException()
+        {
+            Exception written = null;
+
+            var result = Upload(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()), null, ex => written = ex);
+
+            Assert.False(result.Item1);
+            Assert.NotNull(written);
+        }
+    }
+}
