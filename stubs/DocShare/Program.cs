@@ -127,7 +127,7 @@ app.MapPost("/v5/sharefile", Authorized(async (a, r) =>
     var body = await Body<ShareFileRequest>(r);
     if (string.IsNullOrEmpty(body.DocumentPath) || string.IsNullOrEmpty(body.DocumentUrl))
         return new { Status = Status(10202, "The document path or URL is empty."), Share = new Share() };
-    var expiry = DateTime.TryParse(body.ExpiryDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var date) ? date : DateTime.MinValue;
+    var expiry = DateTime.TryParse(body.ExpiryDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal, out var date) ? date : DateTime.MinValue;
     var guid = Guid.NewGuid().ToString();
     var link = $"{r.Scheme}://{r.Host}/s/{guid}";
     var share = new Share
@@ -235,7 +235,7 @@ app.MapPost("/v1/share/update", Authorized(async (a, r) =>
     {
         share.ShareOptions = (body.ShareOptions ?? new string[0]).ToList();
         share.DestructSeconds = body.DestructSeconds;
-        share.ExpiryDate = DateTime.TryParse(body.ExpiryDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var date) ? date : DateTime.MinValue;
+        share.ExpiryDate = DateTime.TryParse(body.ExpiryDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal, out var date) ? date : DateTime.MinValue;
     }
     return new { Status = Status(12600, "Success"), Share = share };
 }));

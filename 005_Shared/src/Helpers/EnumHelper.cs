@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Shared.Constants;
 
 namespace Shared.Helpers
@@ -13,9 +15,19 @@ namespace Shared.Helpers
         /// </summary>
         public static TValue GetAttributeValue<TEnum, TValue>(TEnum value, Type attributeType, TValue defaultValue)
         {
-            var field = typeof(TEnum).GetField(value.ToString());
-            var attribute = field == null ? null : field.GetCustomAttributes(attributeType, false).OfType<IValueAttribute<TValue>>().FirstOrDefault();
+            var attribute = GetAttributes(value, attributeType).OfType<IValueAttribute<TValue>>().FirstOrDefault();
             return attribute == null ? defaultValue : attribute.GetValue();
+        }
+
+        /// <summary>
+        /// The attributes of every name that has this value, so aliases such as EnumExpiry.Off
+        /// share the attributes written on EnumExpiry.NeverExpire.
+        /// </summary>
+        public static IEnumerable<object> GetAttributes<TEnum>(TEnum value, Type attributeType)
+        {
+            return typeof(TEnum).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(field => Equals(field.GetValue(null), value))
+                .SelectMany(field => field.GetCustomAttributes(attributeType, false));
         }
     }
 }

@@ -49,7 +49,8 @@ namespace Shared.Helpers
         }
 
         /// <summary>
-        /// Runs the action; an exception is written to the log in folderPath.
+        /// Runs the action; an exception is written to the log in folderPath and its message shown
+        /// through callUiAction on the UI thread, without waiting for it.
         /// </summary>
         public static void DoSafe(Action action, string folderPath, Action<Action, bool> callUiAction)
         {
@@ -60,6 +61,7 @@ namespace Shared.Helpers
             catch (Exception ex)
             {
                 WriteExceptionLogFile(folderPath, ex);
+                callUiAction(() => Dialogs.SimpleDialog.ShowError(ex.Message, true), false);
             }
         }
 
