@@ -71,6 +71,27 @@ namespace Alnovio.Tests
         }
 
         [Fact]
+        public void AppVersionIsValidatedAgainstTheServersMinimum()
+        {
+            Func<Tuple<bool, AppVersionResponse>> validate = () => Call<Tuple<bool, AppVersionResponse>>(done =>
+                Alnovio.Helpers.AlnovioActionsHelper.ValidateAppVersion((valid, data) => done(Tuple.Create(valid, data))));
+            try
+            {
+                Assert.True(validate().Item1);
+                _server.Post("/test/minversion/99.0");
+                var tooOld = validate();
+                Assert.False(tooOld.Item1);
+                Assert.False(string.IsNullOrEmpty(tooOld.Item2.AppVersion.DownloadUrl));
+                _server.Post("/test/minversion/beta");
+                Assert.True(validate().Item1);
+            }
+            finally
+            {
+                _server.Post("/test/minversion/1.0.0.0");
+            }
+        }
+
+        [Fact]
         public void ResetThenChangePassword()
         {
             var email = _server.AddAccount("first");

@@ -4,11 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Alnovio.Helpers;
-using Alnovio.NortaVex;
-using Alnovio.ApiHelpers;
 using Shared.Helpers;
-using Alnovio.NortaVex.RequestModels;
-using Alnovio.NortaVex.ResponseModels;
 using Alnovio.DataStructures;
 
 namespace Alnovio.Controls

@@ -9,11 +9,6 @@ using System.Windows.Media.Media3D;
 using Newtonsoft.Json;
 
 
-using Alnovio.DataLayer;
-using Alnovio.UIHolders;
-using Alnovio.LogginTools;
-using Alnovio.UIHolders.ViewModels;
-using Alnovio.Models.Common.Const;
 
 
 
@@ -99,7 +94,7 @@ namespace Alnovio.Controls
             }
         }
 
-        public void NotifyPropertyChanged(string[] propertyNames)
+        public void NotifyPropertyChanged(params string[] propertyNames)
         {
             if (PropertyChanged != null)
             {

@@ -4,10 +4,7 @@ using System.Windows.Controls;
 using System.Net.NetworkInformation;
 
 using Alnovio.Helpers;
-using Alnovio.NortaVex;
-using Alnovio.ApiHelpers;
 using Shared.Helpers;
-using Alnovio.NortaVex.RequestModels;
 
 namespace Alnovio.Controls
 {

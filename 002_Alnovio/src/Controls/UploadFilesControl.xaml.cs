@@ -7,9 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using Alnovio.ApiHelpers;
 using Alnovio.DataStructures;
-using Alnovio.NortaVex.RequestModels;
 using Alnovio.Helpers;
 using Alnovio.ViewModels;
 using Shared.Extensions;
@@ -19,7 +17,6 @@ using Button = System.Windows.Controls.Button;
 using UserControl = System.Windows.Controls.UserControl;
 using Shared.Dialogs;
 using Shared.Constants;
-using Alnovio.Controls.MailCompose;
 
 namespace Alnovio.Controls
 {

@@ -19,9 +19,9 @@ using ContactItem = Microsoft.Office.Interop.Outlook.ContactItem;
 using Exception = System.Exception;
 using Attachment = Microsoft.Office.Interop.Outlook.Attachment;
 using MailItem = Microsoft.Office.Interop.Outlook.MailItem;
-using WdCollapseDirection = Microsoft.Office.Interop.Word.WdCollapseDirection;
-using WdGoToItem = Microsoft.Office.Interop.Word.WdGoToItem;
-using WdUnits = Microsoft.Office.Interop.Word.WdUnits;
+using WdCollapseDirection = Alnovio.Wrappers.WdCollapseDirection;
+using WdGoToItem = Alnovio.Wrappers.WdGoToItem;
+using WdUnits = Alnovio.Wrappers.WdUnits;
 
 namespace Alnovio.Wrappers
 {
@@ -30,6 +30,41 @@ namespace Alnovio.Wrappers
         private Inspector _inspector;
         private MailItem _mailItem;
         private Explorer _explorer;
+
+        /// <summary>
+        /// Wraps the mail of an Outlook mail window; the wrapper is dropped and its pane hidden
+        /// when the window closes.
+        /// </summary>
+        public InspectorWrapper(Inspector inspector)
+        {
+            _inspector = inspector;
+            _mailItem = (MailItem)inspector.CurrentItem;
+            _mailItem.BeforeAttachmentAdd += _mailItem_BeforeAttachmentAdd;
+            _inspector.Close += _inspector_Close;
+        }
+
+        /// <summary>
+        /// Wraps a reply written inside the main window.
+        /// </summary>
+        public InspectorWrapper(Explorer explorer, MailItem inlineResponse)
+        {
+            _explorer = explorer;
+            _mailItem = inlineResponse;
+            _mailItem.BeforeAttachmentAdd += _mailItem_BeforeAttachmentAdd;
+        }
+
+        internal MailItem MailItem
+        {
+            get { return _mailItem; }
+        }
+
+        private void _inspector_Close()
+        {
+            _mailItem.BeforeAttachmentAdd -= _mailItem_BeforeAttachmentAdd;
+            _inspector.Close -= _inspector_Close;
+            Globals.ThisAddIn.InspectorWrappers.Remove(_inspector);
+            Helpers.PanelHelper.HidePanel(_inspector);
+        }
 
         private object PanelWindow
         {

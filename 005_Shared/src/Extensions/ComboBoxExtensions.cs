@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Windows.Controls;
 using Shared.Helpers;
@@ -26,8 +25,7 @@ namespace Shared.Extensions
                 var isExcluded = excluded.Contains(value);
                 if (!isExcluded || disableExcluded)
                 {
-                    var description = EnumHelper.GetAttributes(value, typeof(DescriptionAttribute)).OfType<DescriptionAttribute>().FirstOrDefault();
-                    comboBox.Items.Add(new ComboBoxItem { Content = description == null ? value.ToString() : description.Description, Tag = value, IsEnabled = !isExcluded });
+                    comboBox.Items.Add(new ComboBoxItem { Content = EnumHelper.GetDescription(value), Tag = value, IsEnabled = !isExcluded });
                 }
             }
 

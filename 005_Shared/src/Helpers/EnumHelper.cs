@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using Shared.Constants;
@@ -17,6 +18,15 @@ namespace Shared.Helpers
         {
             var attribute = GetAttributes(value, attributeType).OfType<IValueAttribute<TValue>>().FirstOrDefault();
             return attribute == null ? defaultValue : attribute.GetValue();
+        }
+
+        /// <summary>
+        /// The text shown for a value: its Description, or its name when it has none.
+        /// </summary>
+        public static string GetDescription<TEnum>(TEnum value)
+        {
+            var description = GetAttributes(value, typeof(DescriptionAttribute)).OfType<DescriptionAttribute>().FirstOrDefault();
+            return description == null ? value.ToString() : description.Description;
         }
 
         /// <summary>

@@ -64,4 +64,14 @@ namespace Microsoft.Office.Core
         [return: MarshalAs(UnmanagedType.BStr)]
         string GetCustomUI([In, MarshalAs(UnmanagedType.BStr)] string RibbonID);
     }
+
+    /// <summary>
+    /// Handed to the add-in's onLoad callback; the add-in keeps it without calling it.
+    /// </summary>
+    [SuppressMessage("ReSharper", "InconsistentNaming")]
+    [ComImport, TypeIdentifier]
+    [ComVisible(true), TypeLibType(4160), InterfaceType(2), Guid("000C03A7-0000-0000-C000-000000000046"), ComConversionLoss]
+    public interface IRibbonUI
+    {
+    }
 }

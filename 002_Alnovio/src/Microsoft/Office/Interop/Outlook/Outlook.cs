@@ -57,6 +57,15 @@ namespace Microsoft.Office.Interop.Outlook {
 		olMobileItemMMS = 12,
 	}
 
+	[ComVisible(true)]
+	[TypeIdentifierAttribute("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlDefaultFolders")]
+	[ComConversionLossAttribute()]
+	[Guid("00062FB8-0000-0000-C000-000000000046")]
+	public enum OlDefaultFolders
+	{
+		olFolderSentMail = 5,
+	}
+
 	#pragma warning restore 1591
 	#endregion
 
@@ -165,6 +174,12 @@ namespace Microsoft.Office.Interop.Outlook {
 			[param: MarshalAs(UnmanagedType.BStr)]
 			[DispId(3588)] set;
 		}
+		[DispId(61441)]
+		object Parent
+		{
+			[return: MarshalAs(UnmanagedType.IDispatch)]
+			[DispId(61441)] get;
+		}
 		[DispId(63508)]
 		Recipients Recipients
 		{
@@ -258,6 +273,187 @@ namespace Microsoft.Office.Interop.Outlook {
 			[return: MarshalAs(UnmanagedType.IDispatch)]
 			[DispId(0)] get;
 		}
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063001-0000-0000-C000-000000000046"), TypeLibType((short)4160)]
+	public interface _Application
+	{
+		[DispId(61451)]
+		NameSpace Session
+		{
+			[return: MarshalAs(UnmanagedType.Interface)]
+			[DispId(61451)] get;
+		}
+		[DispId(8449)]
+		Inspectors Inspectors
+		{
+			[return: MarshalAs(UnmanagedType.Interface)]
+			[DispId(8449)] get;
+		}
+		[DispId(273)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		Explorer ActiveExplorer();
+		[DispId(274)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		Inspector ActiveInspector();
+		[DispId(266)]
+		[return: MarshalAs(UnmanagedType.IDispatch)]
+		object CreateItem([In] OlItemType ItemType);
+	}
+
+	/// <summary>
+	/// Event interfaces: the mail client raises these; handlers are attached on the coclass
+	/// interfaces below (Application, Explorer, Inspector, Inspectors, MailItem).
+	/// </summary>
+	[ComVisible(false), TypeLibType((short)16)]
+	public interface ApplicationEvents_11_Event
+	{
+		event ApplicationEvents_11_ItemSendEventHandler ItemSend;
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), Guid("00063001-0000-0000-C000-000000000046")]
+	public interface Application : _Application, ApplicationEvents_11_Event
+	{
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063002-0000-0000-C000-000000000046"), TypeLibType((short)4160)]
+	public interface NameSpace
+	{
+		[DispId(64580)]
+		string CurrentProfileName
+		{
+			[return: MarshalAs(UnmanagedType.BStr)]
+			[DispId(64580)] get;
+		}
+		[DispId(8459)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		MAPIFolder GetDefaultFolder([In] OlDefaultFolders FolderType);
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063003-0000-0000-C000-000000000046"), TypeLibType((short)4160)]
+	public interface _Explorer
+	{
+		[DispId(8452)]
+		Selection Selection
+		{
+			[return: MarshalAs(UnmanagedType.Interface)]
+			[DispId(8452)] get;
+		}
+		[DispId(64699)]
+		object ActiveInlineResponseWordEditor
+		{
+			[return: MarshalAs(UnmanagedType.IDispatch)]
+			[DispId(64699)] get;
+		}
+	}
+
+	[ComVisible(false), TypeLibType((short)16)]
+	public interface ExplorerEvents_10_Event
+	{
+		event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
+		event ExplorerEvents_10_InlineResponseEventHandler InlineResponse;
+		event ExplorerEvents_10_InlineResponseCloseEventHandler InlineResponseClose;
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), Guid("00063003-0000-0000-C000-000000000046")]
+	public interface Explorer : _Explorer, ExplorerEvents_10_Event
+	{
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063005-0000-0000-C000-000000000046"), TypeLibType((short)4160)]
+	public interface _Inspector
+	{
+		[DispId(8450)]
+		object CurrentItem
+		{
+			[return: MarshalAs(UnmanagedType.IDispatch)]
+			[DispId(8450)] get;
+		}
+		[DispId(8464)]
+		OlEditorType EditorType
+		{
+			[DispId(8464)] get;
+		}
+		[DispId(8462)]
+		object HTMLEditor
+		{
+			[return: MarshalAs(UnmanagedType.IDispatch)]
+			[DispId(8462)] get;
+		}
+		[DispId(8465)]
+		object WordEditor
+		{
+			[return: MarshalAs(UnmanagedType.IDispatch)]
+			[DispId(8465)] get;
+		}
+	}
+
+	[ComVisible(false), TypeLibType((short)16)]
+	public interface InspectorEvents_Event
+	{
+		event InspectorEvents_CloseEventHandler Close;
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), Guid("00063005-0000-0000-C000-000000000046")]
+	public interface Inspector : _Inspector, InspectorEvents_Event
+	{
+	}
+
+	[ComVisible(false), TypeLibType((short)16)]
+	public interface InspectorsEvents_Event
+	{
+		event InspectorsEvents_NewInspectorEventHandler NewInspector;
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), Guid("00063008-0000-0000-C000-000000000046")]
+	public interface Inspectors : InspectorsEvents_Event
+	{
+	}
+
+	[ComVisible(false), TypeLibType((short)16)]
+	public interface ItemEvents_10_Event
+	{
+		event ItemEvents_10_BeforeAttachmentAddEventHandler BeforeAttachmentAdd;
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), Guid("00063034-0000-0000-C000-000000000046")]
+	public interface MailItem : _MailItem, ItemEvents_10_Event
+	{
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("00063021-0000-0000-C000-000000000046"), TypeLibType((short)4160)]
+	public interface ContactItem
+	{
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, TypeLibType((short)4160), InterfaceType((short)2), Guid("0006303B-0000-0000-C000-000000000046")]
+	public interface Recipients : IEnumerable
+	{
+	}
+
+	/// <summary>
+	/// Reads and writes named MAPI properties by their schema name.
+	/// </summary>
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), ComConversionLoss, InterfaceType((short)2), Guid("0006302D-0000-0000-C000-000000000046"), TypeLibType((short)4160)]
+	public interface PropertyAccessor
+	{
+		[DispId(64069)]
+		[return: MarshalAs(UnmanagedType.Struct)]
+		object GetProperty([In, MarshalAs(UnmanagedType.BStr)] string SchemaName);
+		[DispId(64070)]
+		void SetProperty([In, MarshalAs(UnmanagedType.BStr)] string SchemaName, [In, MarshalAs(UnmanagedType.Struct)] object Value);
 	}
 
 	#pragma warning restore 1591
