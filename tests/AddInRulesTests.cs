@@ -75,6 +75,16 @@ namespace Alnovio.Tests
         }
 
         [Fact]
+        public void TokenIsStoredEncrypted()
+        {
+            var stored = Shared.Helpers.CryptographyHelper.Encrypt("token-123");
+
+            Assert.DoesNotContain("token-123", stored);
+            Assert.Equal("token-123", Shared.Helpers.CryptographyHelper.Decrypt(stored));
+            Assert.Null(Shared.Helpers.CryptographyHelper.Decrypt("bm90IGVuY3J5cHRlZA=="));
+        }
+
+        [Fact]
         public void PasswordRules()
         {
             Assert.Empty(PasswordValidationHelper.Validate("Secret12"));
