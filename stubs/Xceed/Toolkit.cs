@@ -26,6 +26,11 @@ namespace Xceed.Wpf.Toolkit
     /// </summary>
     public abstract class ValueTextBox<T> : TextBox where T : struct, IComparable<T>
     {
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(T?), typeof(ValueTextBox<T>),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged, CoerceValue));
+        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(T), typeof(ValueTextBox<T>), new PropertyMetadata(default(T), OnBoundsChanged));
+        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(T), typeof(ValueTextBox<T>), new PropertyMetadata(default(T), OnBoundsChanged));
+
         public event RoutedPropertyChangedEventHandler<object> ValueChanged;
 
         protected ValueTextBox()
@@ -44,9 +49,23 @@ namespace Xceed.Wpf.Toolkit
             get { return Value ?? Minimum; }
         }
 
-        public abstract T? Value { get; set; }
-        public abstract T Minimum { get; set; }
-        public abstract T Maximum { get; set; }
+        public T? Value
+        {
+            get { return (T?)GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        public T Minimum
+        {
+            get { return (T)GetValue(MinimumProperty); }
+            set { SetValue(MinimumProperty, value); }
+        }
+
+        public T Maximum
+        {
+            get { return (T)GetValue(MaximumProperty); }
+            set { SetValue(MaximumProperty, value); }
+        }
 
         protected abstract T Step(T value, int direction);
         protected abstract string ToText(T value);
@@ -71,7 +90,7 @@ namespace Xceed.Wpf.Toolkit
             Text = Value.HasValue ? ToText(Value.Value) : "";
         }
 
-        protected static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var box = (ValueTextBox<T>)d;
             box.ShowValue();
@@ -80,47 +99,23 @@ namespace Xceed.Wpf.Toolkit
                 handler(box, new RoutedPropertyChangedEventArgs<object>(e.OldValue, e.NewValue));
         }
 
-        protected static object CoerceValue(DependencyObject d, object value)
+        private static object CoerceValue(DependencyObject d, object value)
         {
             return value == null ? null : (object)((ValueTextBox<T>)d).Clamp((T)value);
         }
 
-        protected static void OnBoundsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnBoundsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            d.CoerceValue(((ValueTextBox<T>)d).ValueProperty);
+            d.CoerceValue(ValueProperty);
         }
-
-        protected abstract DependencyProperty ValueProperty { get; }
     }
 
     public class IntegerUpDown : ValueTextBox<int>
     {
-        public static readonly DependencyProperty ValueDependencyProperty = DependencyProperty.Register("Value", typeof(int?), typeof(IntegerUpDown),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged, CoerceValue));
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(int), typeof(IntegerUpDown), new PropertyMetadata(int.MinValue, OnBoundsChanged));
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(int), typeof(IntegerUpDown), new PropertyMetadata(int.MaxValue, OnBoundsChanged));
-
-        public override int? Value
+        static IntegerUpDown()
         {
-            get { return (int?)GetValue(ValueDependencyProperty); }
-            set { SetValue(ValueDependencyProperty, value); }
-        }
-
-        public override int Minimum
-        {
-            get { return (int)GetValue(MinimumProperty); }
-            set { SetValue(MinimumProperty, value); }
-        }
-
-        public override int Maximum
-        {
-            get { return (int)GetValue(MaximumProperty); }
-            set { SetValue(MaximumProperty, value); }
-        }
-
-        protected override DependencyProperty ValueProperty
-        {
-            get { return ValueDependencyProperty; }
+            MinimumProperty.OverrideMetadata(typeof(IntegerUpDown), new PropertyMetadata(int.MinValue));
+            MaximumProperty.OverrideMetadata(typeof(IntegerUpDown), new PropertyMetadata(int.MaxValue));
         }
 
         protected override int Step(int value, int direction)
@@ -144,39 +139,17 @@ namespace Xceed.Wpf.Toolkit
     /// </summary>
     public class DateTimePicker : ValueTextBox<DateTime>
     {
-        public static readonly DependencyProperty ValueDependencyProperty = DependencyProperty.Register("Value", typeof(DateTime?), typeof(DateTimePicker),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged, CoerceValue));
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(DateTime), typeof(DateTimePicker), new PropertyMetadata(DateTime.MinValue, OnBoundsChanged));
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(DateTime), typeof(DateTimePicker), new PropertyMetadata(DateTime.MaxValue, OnBoundsChanged));
+        static DateTimePicker()
+        {
+            MinimumProperty.OverrideMetadata(typeof(DateTimePicker), new PropertyMetadata(DateTime.MinValue));
+            MaximumProperty.OverrideMetadata(typeof(DateTimePicker), new PropertyMetadata(DateTime.MaxValue));
+        }
 
         public DateTimeFormat Format { get; set; }
         public string FormatString { get; set; }
         public DateTimeFormat TimeFormat { get; set; }
         public string TimeFormatString { get; set; }
         public CultureInfo CultureInfo { get; set; } = CultureInfo.CurrentCulture;
-
-        public override DateTime? Value
-        {
-            get { return (DateTime?)GetValue(ValueDependencyProperty); }
-            set { SetValue(ValueDependencyProperty, value); }
-        }
-
-        public override DateTime Minimum
-        {
-            get { return (DateTime)GetValue(MinimumProperty); }
-            set { SetValue(MinimumProperty, value); }
-        }
-
-        public override DateTime Maximum
-        {
-            get { return (DateTime)GetValue(MaximumProperty); }
-            set { SetValue(MaximumProperty, value); }
-        }
-
-        protected override DependencyProperty ValueProperty
-        {
-            get { return ValueDependencyProperty; }
-        }
 
         protected override DateTime Step(DateTime value, int direction)
         {
