@@ -45,6 +45,9 @@ Delegate Authorized(Func<Account, HttpRequest, Task<object>> handler) => async (
     if (account == null) return Results.Unauthorized();
     return Results.Json(await handler(account, request));
 };
+// Dates come as UTC text such as "2030-01-31 17:05:00"; none or unreadable is DateTime.MinValue.
+DateTime ParseDate(string text) => DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture,
+    System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal, out var date) ? date : DateTime.MinValue;
 Share FindShare(Account a, string guid) { lock (sync) return shares.FirstOrDefault(s => s.ShareGuid == guid && s.Owner == a); }
 
 app.MapPost("/v2/account/token", async (HttpRequest request) =>
@@ -127,14 +130,13 @@ app.MapPost("/v5/sharefile", Authorized(async (a, r) =>
     var body = await Body<ShareFileRequest>(r);
     if (string.IsNullOrEmpty(body.DocumentPath) || string.IsNullOrEmpty(body.DocumentUrl))
         return new { Status = Status(10202, "The document path or URL is empty."), Share = new Share() };
-    var expiry = DateTime.TryParse(body.ExpiryDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal, out var date) ? date : DateTime.MinValue;
     var guid = Guid.NewGuid().ToString();
     var link = $"{r.Scheme}://{r.Host}/s/{guid}";
     var share = new Share
     {
         Owner = a, ShareGuid = guid, UserGuid = a.UserGuid, DocumentPath = body.DocumentPath, DocumentUrl = body.DocumentUrl,
         ShareUrl = link, LinkMessage = link, ShareStatus = "Active", ShareTime = DateTime.UtcNow,
-        DestructSeconds = body.DestructSeconds, ExpiryDate = expiry, ShareOptions = (body.ShareOptions ?? new string[0]).ToList(),
+        DestructSeconds = body.DestructSeconds, ExpiryDate = ParseDate(body.ExpiryDate), ShareOptions = (body.ShareOptions ?? new string[0]).ToList(),
         Recipients = string.IsNullOrEmpty(body.RecipientEmails) ? new List<Recipient>()
             : JsonNode.Parse(body.RecipientEmails).AsArray().Select(x => new Recipient { RecipientUserEmail = (string)x["email"], RecipientUserGuid = Guid.NewGuid().ToString() }).ToList()
     };
@@ -235,7 +237,7 @@ app.MapPost("/v1/share/update", Authorized(async (a, r) =>
     {
         share.ShareOptions = (body.ShareOptions ?? new string[0]).ToList();
         share.DestructSeconds = body.DestructSeconds;
-        share.ExpiryDate = DateTime.TryParse(body.ExpiryDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal, out var date) ? date : DateTime.MinValue;
+        share.ExpiryDate = ParseDate(body.ExpiryDate);
     }
     return new { Status = Status(12600, "Success"), Share = share };
 }));
