@@ -41,6 +41,18 @@ namespace Alnovio.Tests
         }
 
         [Fact]
+        public void InlineReplysWrapperIsUnhookedFromItsMailWhenTheReplyCloses()
+        {
+            var mail = Mail();
+            var addIn = new ThisAddIn(null, null);
+            typeof(ThisAddIn).GetMethod("Explorer_InlineResponse", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(addIn, new[] { mail.Object });
+            Assert.NotNull(mail.Events["BeforeAttachmentAdd"]);
+
+            typeof(ThisAddIn).GetMethod("Explorer_InlineResponseClose", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(addIn, null);
+            Assert.Null(mail.Events["BeforeAttachmentAdd"]);
+        }
+
+        [Fact]
         public void ShareLinkGoesToTheEndOfANewMailAndItsIdOnTheMail()
         {
             var mail = Mail();

@@ -24,6 +24,7 @@ namespace Alnovio
         protected override void FinishInitialization()
         {
             this.InternalStartup();
+            this.OnStartup();
         }
     }
 

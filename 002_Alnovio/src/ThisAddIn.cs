@@ -107,6 +107,8 @@ namespace Alnovio
 
         private void Explorer_InlineResponseClose()
         {
+            if (InlineInspectorWrapper != null)
+                InlineInspectorWrapper.InlineResponseClose();
             InlineInspectorWrapper = null;
         }
 

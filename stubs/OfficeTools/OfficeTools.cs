@@ -97,9 +97,10 @@ namespace Microsoft.Office.Tools.Outlook
     }
 
     /// <summary>
-    /// The runtime creates the add-in with the host's services, calls Initialize and
-    /// FinishInitialization, then OnStartup; OnShutdown when Outlook closes. Host objects such as
-    /// the Application come from the service provider by their type.
+    /// The runtime creates the add-in with the host's services and calls Initialize, then
+    /// FinishInitialization, whose override in the designer part raises Startup through OnStartup;
+    /// OnShutdown when Outlook closes. Host objects such as the Application come from the service
+    /// provider by their type.
     /// </summary>
     public abstract class OutlookAddInBase
     {

@@ -44,7 +44,7 @@ namespace Alnovio.Helpers
 
                 // A 401 leaves the result false, because ProcessResponse returns false and skips
                 // the status check.
-                result &= ProcessResponse( data, () =>
+                result = ProcessResponse( data, () =>
                 {
                     result &= data.Status.StatusCode == 10120;
 
@@ -52,7 +52,7 @@ namespace Alnovio.Helpers
                     {
                         UpdateUserData(data.User, data.AccessToken);
                     }
-                });
+                }) && result;
 
                 callback(result);
             });

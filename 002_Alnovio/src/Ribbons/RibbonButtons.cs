@@ -73,10 +73,9 @@ namespace Alnovio.Ribbons
             {
                 if (!Settings.Instance.IsUserLoggedIn())
                 {
-                    // The login panel is tied to the control's Inspector, but the upload after
-                    // login targets the Explorer, because inline responses are composed inside the
-                    // main window.
-                    PanelHelper.ShowLogin(control.Context as Inspector,
+                    // The login panel and the upload after login both target the Explorer,
+                    // because inline responses are composed inside the main window.
+                    PanelHelper.ShowLogin(Globals.ThisAddIn.Explorer,
                         () => Globals.ThisAddIn.CallUiAction(() => AlnovioActionsHelper.UploadFilesAction(Globals.ThisAddIn.Explorer)));
                 }
                 else

@@ -66,6 +66,14 @@ namespace Alnovio.Wrappers
             Helpers.PanelHelper.HidePanel(_inspector);
         }
 
+        /// <summary>
+        /// Unhooks the wrapper of an inline response from its mail when the response closes.
+        /// </summary>
+        internal void InlineResponseClose()
+        {
+            _mailItem.BeforeAttachmentAdd -= _mailItem_BeforeAttachmentAdd;
+        }
+
         private object PanelWindow
         {
             // Panels attach to the explorer for inline responses and to the inspector otherwise.
@@ -90,7 +98,7 @@ namespace Alnovio.Wrappers
                                                               UploadAttachment(fileName, filePath);
                                                           else
                                                               Globals.ThisAddIn.CallUiAction(
-                                                                  () => Helpers.PanelHelper.ShowLogin(_inspector,
+                                                                  () => Helpers.PanelHelper.ShowLogin(PanelWindow,
                                                                        () => this.UploadAttachment(fileName, filePath)),
                                                                   true);
                                                           attachment.Delete();

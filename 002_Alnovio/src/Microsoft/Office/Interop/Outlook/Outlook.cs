@@ -303,9 +303,59 @@ namespace Microsoft.Office.Interop.Outlook {
 	}
 
 	/// <summary>
-	/// Event interfaces: the mail client raises these; handlers are attached on the coclass
-	/// interfaces below (Application, Explorer, Inspector, Inspectors, MailItem).
+	/// Source interfaces: the mail client calls the handlers of these through its connection
+	/// points by GUID and DispId, so both must match its type library.
 	/// </summary>
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), InterfaceType((short)2), Guid("0006302C-0000-0000-C000-000000000046"), TypeLibType((short)4112)]
+	public interface ApplicationEvents_11
+	{
+		[DispId(61442)]
+		void ItemSend([In, MarshalAs(UnmanagedType.IDispatch)] object Item, [In, Out] ref bool Cancel);
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), InterfaceType((short)2), Guid("0006300F-0000-0000-C000-000000000046"), TypeLibType((short)4112)]
+	public interface ExplorerEvents_10
+	{
+		[DispId(61447)]
+		void SelectionChange();
+		[DispId(64697)]
+		void InlineResponse([In, MarshalAs(UnmanagedType.IDispatch)] object Item);
+		[DispId(64714)]
+		void InlineResponseClose();
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), InterfaceType((short)2), Guid("0006307D-0000-0000-C000-000000000046"), TypeLibType((short)4112)]
+	public interface InspectorEvents
+	{
+		[DispId(61448)]
+		void Close();
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), InterfaceType((short)2), Guid("00063079-0000-0000-C000-000000000046"), TypeLibType((short)4112)]
+	public interface InspectorsEvents
+	{
+		[DispId(61441)]
+		void NewInspector([In, MarshalAs(UnmanagedType.Interface)] Inspector Inspector);
+	}
+
+	[ComImport, TypeIdentifier]
+	[ComVisible(true), InterfaceType((short)2), Guid("0006302B-0000-0000-C000-000000000046"), TypeLibType((short)4112)]
+	public interface ItemEvents_10
+	{
+		[DispId(64431)]
+		void BeforeAttachmentAdd([In, MarshalAs(UnmanagedType.Interface)] Attachment Attachment, [In, Out] ref bool Cancel);
+	}
+
+	/// <summary>
+	/// Event interfaces: the mail client raises these; handlers are attached on the coclass
+	/// interfaces below (Application, Explorer, Inspector, Inspectors, MailItem). A COM object cast
+	/// to one gets its provider, created by the runtime with the object.
+	/// </summary>
+	[ComEventInterface(typeof(ApplicationEvents_11), typeof(ApplicationEvents_11_EventProvider))]
 	[ComVisible(false), TypeLibType((short)16)]
 	public interface ApplicationEvents_11_Event
 	{
@@ -351,6 +401,7 @@ namespace Microsoft.Office.Interop.Outlook {
 		}
 	}
 
+	[ComEventInterface(typeof(ExplorerEvents_10), typeof(ExplorerEvents_10_EventProvider))]
 	[ComVisible(false), TypeLibType((short)16)]
 	public interface ExplorerEvents_10_Event
 	{
@@ -394,6 +445,7 @@ namespace Microsoft.Office.Interop.Outlook {
 		}
 	}
 
+	[ComEventInterface(typeof(InspectorEvents), typeof(InspectorEvents_EventProvider))]
 	[ComVisible(false), TypeLibType((short)16)]
 	public interface InspectorEvents_Event
 	{
@@ -406,6 +458,7 @@ namespace Microsoft.Office.Interop.Outlook {
 	{
 	}
 
+	[ComEventInterface(typeof(InspectorsEvents), typeof(InspectorsEvents_EventProvider))]
 	[ComVisible(false), TypeLibType((short)16)]
 	public interface InspectorsEvents_Event
 	{
@@ -418,6 +471,7 @@ namespace Microsoft.Office.Interop.Outlook {
 	{
 	}
 
+	[ComEventInterface(typeof(ItemEvents_10), typeof(ItemEvents_10_EventProvider))]
 	[ComVisible(false), TypeLibType((short)16)]
 	public interface ItemEvents_10_Event
 	{
@@ -457,5 +511,114 @@ namespace Microsoft.Office.Interop.Outlook {
 	}
 
 	#pragma warning restore 1591
+	#endregion
+	#region Event providers
+
+	/// <summary>
+	/// Hands each handler to the COM object's connection point for the source interface
+	/// TSource, under the DispId of TSource's method of the event's name.
+	/// </summary>
+	internal abstract class ComEventProvider<TSource>
+	{
+		private readonly object _comObject;
+
+		protected ComEventProvider(object comObject)
+		{
+			_comObject = comObject;
+		}
+
+		private static int DispIdOf(string eventName)
+		{
+			return ((DispIdAttribute)typeof(TSource).GetMethod(eventName).GetCustomAttributes(typeof(DispIdAttribute), false)[0]).Value;
+		}
+
+		protected void Combine(string eventName, Delegate handler)
+		{
+			ComEventsHelper.Combine(_comObject, typeof(TSource).GUID, DispIdOf(eventName), handler);
+		}
+
+		protected void Remove(string eventName, Delegate handler)
+		{
+			ComEventsHelper.Remove(_comObject, typeof(TSource).GUID, DispIdOf(eventName), handler);
+		}
+	}
+
+	internal sealed class ApplicationEvents_11_EventProvider : ComEventProvider<ApplicationEvents_11>, ApplicationEvents_11_Event
+	{
+		public ApplicationEvents_11_EventProvider(object comObject) : base(comObject)
+		{
+		}
+
+		public event ApplicationEvents_11_ItemSendEventHandler ItemSend
+		{
+			add { Combine("ItemSend", value); }
+			remove { Remove("ItemSend", value); }
+		}
+	}
+
+	internal sealed class ExplorerEvents_10_EventProvider : ComEventProvider<ExplorerEvents_10>, ExplorerEvents_10_Event
+	{
+		public ExplorerEvents_10_EventProvider(object comObject) : base(comObject)
+		{
+		}
+
+		public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange
+		{
+			add { Combine("SelectionChange", value); }
+			remove { Remove("SelectionChange", value); }
+		}
+
+		public event ExplorerEvents_10_InlineResponseEventHandler InlineResponse
+		{
+			add { Combine("InlineResponse", value); }
+			remove { Remove("InlineResponse", value); }
+		}
+
+		public event ExplorerEvents_10_InlineResponseCloseEventHandler InlineResponseClose
+		{
+			add { Combine("InlineResponseClose", value); }
+			remove { Remove("InlineResponseClose", value); }
+		}
+	}
+
+	internal sealed class InspectorEvents_EventProvider : ComEventProvider<InspectorEvents>, InspectorEvents_Event
+	{
+		public InspectorEvents_EventProvider(object comObject) : base(comObject)
+		{
+		}
+
+		public event InspectorEvents_CloseEventHandler Close
+		{
+			add { Combine("Close", value); }
+			remove { Remove("Close", value); }
+		}
+	}
+
+	internal sealed class InspectorsEvents_EventProvider : ComEventProvider<InspectorsEvents>, InspectorsEvents_Event
+	{
+		public InspectorsEvents_EventProvider(object comObject) : base(comObject)
+		{
+		}
+
+		public event InspectorsEvents_NewInspectorEventHandler NewInspector
+		{
+			add { Combine("NewInspector", value); }
+			remove { Remove("NewInspector", value); }
+		}
+	}
+
+	internal sealed class ItemEvents_10_EventProvider : ComEventProvider<ItemEvents_10>, ItemEvents_10_Event
+	{
+		public ItemEvents_10_EventProvider(object comObject) : base(comObject)
+		{
+		}
+
+		public event ItemEvents_10_BeforeAttachmentAddEventHandler BeforeAttachmentAdd
+		{
+			add { Combine("BeforeAttachmentAdd", value); }
+			remove { Remove("BeforeAttachmentAdd", value); }
+		}
+	}
+
 	#endregion
 }
