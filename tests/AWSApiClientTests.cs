@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
+using System.Net;
 using System.Text.RegularExpressions;
+using System.Threading;
 using AWSApi;
 using Xunit;
 
@@ -44,6 +47,31 @@ namespace Alnovio.Tests
             {
                 Assert.Equal(bytes, client.DownloadData(_server.Url + "/" + result.Item2));
             }
+        }
+
+        [Fact]
+        public void CancelledUploadReportsFalseOnceAndLeavesNothingInTheBucket()
+        {
+            var path = Path.GetTempFileName();
+            File.WriteAllBytes(path, new byte[12 * 1024 * 1024]);
+            var firstProgress = new ManualResetEventSlim();
+            var cancelled = new ManualResetEventSlim();
+            var results = new BlockingCollection<Tuple<bool, string>>();
+            Action cancel;
+
+            new AWSApiClient("alnovio-files", "pool").UploadFileAsync(path, (ok, key) => results.Add(Tuple.Create(ok, key)), out cancel, "large.bin",
+                (done, total) => { firstProgress.Set(); cancelled.Wait(); });
+            firstProgress.Wait();
+            cancel();
+            cancelled.Set();
+
+            Tuple<bool, string> result;
+            Assert.True(results.TryTake(out result, 30000));
+            Assert.False(result.Item1);
+            Thread.Sleep(2000);
+            Assert.Empty(results);
+            var error = Assert.Throws<WebException>(() => new WebClient().DownloadData(_server.Url + "/" + result.Item2));
+            Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)error.Response).StatusCode);
         }
 
         [Fact]

@@ -49,12 +49,13 @@ namespace AWSApi
                             // Raised from the upload thread, not the caller's thread.
                             if (progressCallback != null) { progressCallback.Invoke(e.TransferredBytes, e.TotalBytes); }
                         });
+            var cancellation = new CancellationTokenSource();
             var thread = new Thread(delegate ()
             {
                 bool success = true;
                 try
                 {
-                    fileTransferUtility.Upload(uploadRequest);
+                    fileTransferUtility.UploadAsync(uploadRequest, cancellation.Token).GetAwaiter().GetResult();
                 }
                 catch (Exception ex)
                 {
@@ -70,12 +71,13 @@ namespace AWSApi
             });
             thread.Start();
 
-            // Cancelling aborts the worker thread; the finally block still runs, so
-            // completeCallback is invoked with success false after a cancel.
+            // Cancelling stops the transfer and aborts the worker thread; the finally block still
+            // runs, so completeCallback is invoked with success false after a cancel.
             triggerCancel = new Action(delegate
            {
                try
                {
+                   cancellation.Cancel();
                    if (thread.IsAlive)
                    {
                        thread.Abort();
