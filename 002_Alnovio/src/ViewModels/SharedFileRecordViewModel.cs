@@ -58,9 +58,8 @@ namespace Alnovio.ViewModels
             set
             {
                 _isFiltered = value;
-                // Only FileRecordVisibility depends on this flag, so that is the only property
-                // notified.
-                NotifyPropertyChanged("FileRecordVisibility");
+                // The row template triggers on the flag itself; FileRecordVisibility derives from it.
+                NotifyPropertyChanged("IsFiltered", "FileRecordVisibility");
             }
         }
 
@@ -77,8 +76,9 @@ namespace Alnovio.ViewModels
             set
             {
                 _isLoading = value;
-                // Notifies every property derived from IsLoading, but not IsLoading itself.
-                NotifyPropertyChanged("IsRecordAvailable", "RecordOpacity", "LoadingIndicatorVisibility");
+                // Notifies IsLoading, which the row template triggers on, and every property derived
+                // from it.
+                NotifyPropertyChanged("IsLoading", "IsRecordAvailable", "RecordOpacity", "LoadingIndicatorVisibility");
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 
 namespace Shared.UITemplates.Controls
@@ -7,5 +8,15 @@ namespace Shared.UITemplates.Controls
     /// </summary>
     public class ImageButton : Button
     {
+        /// <summary>
+        /// The art is missing: as its blank placeholder, a button without content shows its tool
+        /// tip text.
+        /// </summary>
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            if (Content == null)
+                Content = ToolTip;
+        }
     }
 }
