@@ -72,6 +72,7 @@ namespace Alnovio.Tests
             Assert.Empty(results);
             var error = Assert.Throws<WebException>(() => new WebClient().DownloadData(_server.Url + "/" + result.Item2));
             Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)error.Response).StatusCode);
+            File.Delete(path);
         }
 
         [Fact]
