@@ -512,6 +512,7 @@ namespace Microsoft.Office.Interop.Outlook {
 
 	#pragma warning restore 1591
 	#endregion
+
 	#region Event providers
 
 	/// <summary>
