@@ -25,17 +25,18 @@ namespace NortaVex.ApiObjects
                     {
                         if(_geoLocationParsed == null)
                         {
-                            _geoLocationParsed = new GeoLocationInfo();
+                            var geoLocationParsed = new GeoLocationInfo();
                             // Entries like "City:Paris" become City "Paris". Entries without a
                             // known prefix are ignored, and a later duplicate prefix overwrites an
-                            // earlier one.
+                            // earlier one. The object is published only once it is filled.
                             foreach(var info in this.GeoLocation)
                             {
                                 if (info.StartsWith("City:"))
-                                    _geoLocationParsed.City = info.Substring("City:".Length);
+                                    geoLocationParsed.City = info.Substring("City:".Length);
                                 else if (info.StartsWith("Country:"))
-                                    _geoLocationParsed.Country = info.Substring("Country:".Length);
+                                    geoLocationParsed.Country = info.Substring("Country:".Length);
                             }
+                            _geoLocationParsed = geoLocationParsed;
                         }
                     }
                 }
