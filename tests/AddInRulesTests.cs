@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Alnovio.DataStructures;
 using Alnovio.Helpers;
@@ -82,6 +84,27 @@ namespace Alnovio.Tests
             Assert.DoesNotContain("token-123", stored);
             Assert.Equal("token-123", Shared.Helpers.CryptographyHelper.Decrypt(stored));
             Assert.Null(Shared.Helpers.CryptographyHelper.Decrypt("bm90IGVuY3J5cHRlZA=="));
+        }
+
+        [Fact]
+        public void SettingsAreSavedWithABackupAndAfterAFailedBulkUpdate()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var folderField = typeof(Settings).GetField("_settingsFolderPath", BindingFlags.Static | BindingFlags.NonPublic);
+            folderField.SetValue(null, folder);
+            try
+            {
+                Assert.Throws<InvalidOperationException>(() => new Settings().BulkUpdateProperties(x => { x.UserEmail = "a@example.com"; throw new InvalidOperationException(); }));
+
+                new Settings().UserEmail = "b@example.com";
+                Assert.Contains("b@example.com", File.ReadAllText(Path.Combine(folder, "settings.xml")));
+                Assert.Contains("b@example.com", File.ReadAllText(Path.Combine(folder, "settings.xml.bak")));
+            }
+            finally
+            {
+                folderField.SetValue(null, null);
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

@@ -557,6 +557,7 @@ namespace Alnovio.Controls
 
                 // Copy Protection Options
                 CopyProtectionCombo.IsEnabled = CopyProtectionCheckBox.IsEnabled = true;
+                LoadCopyProtectionCombo();
 
                 CopyProtectionCombo.SetSelectedEnumItem(fileShareSecuritySettings.CopyProtection);
                 CopyProtectionCheckBox.IsChecked = fileShareSecuritySettings.CopyProtectionChecked;
@@ -744,6 +745,8 @@ namespace Alnovio.Controls
         private void LoadCopyProtectionOptions(UIInfo uiInfo)
         {
             CopyProtectionCombo.IsEnabled = String.IsNullOrEmpty(uiInfo.CopyProtection);
+            // The list is rebuilt first, as an earlier "nodownload" preset may have removed values.
+            LoadCopyProtectionCombo();
 
             switch (uiInfo.CopyProtection)
             {
@@ -789,6 +792,7 @@ namespace Alnovio.Controls
         private void LoadCopyProtectionOptions(List<string> options)
         {
             CopyProtectionCombo.IsEnabled = CopyProtectionCheckBox.IsEnabled = true;
+            LoadCopyProtectionCombo();
 
             var allOptions = options.Select((x) => x.ToLower());
 
@@ -822,6 +826,7 @@ namespace Alnovio.Controls
                 {
                     // No Print
                     CopyProtectionCombo.SetSelectedEnumItem(EnumCopyProtection.AllowPrintAndBlockDownload);
+                    CopyProtectionCheckBox.IsChecked = allOptions.Contains("watermark");
                 }
             }
             else

@@ -31,11 +31,11 @@ namespace Alnovio.Controls
         {
             DoWithViewModel<SharedFileRecipientStatisticsViewModel>(sender, model =>
             {
-                if(!model.IsRecipientStatistisLoaded)
+                if(!model.IsRecipientStatistisLoaded && !model.IsLoading)
                 {
                     model.IsLoading = true;
-                    // Fetched once per recipient. Until the reply arrives the loaded flag stays
-                    // false, so a second check can start another fetch.
+                    // Fetched once per recipient. Until the reply arrives the loading flag stops
+                    // a second check from starting another fetch.
                     AlnovioActionsHelper.GetRecipientDetails(_viewModel.SharedFileDetails.Share.ShareGuid, model.Recipient.RecipientUserGuid, data =>
                     {
                         // The reply may arrive off the UI thread, so model changes are marshalled

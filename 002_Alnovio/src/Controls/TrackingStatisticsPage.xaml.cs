@@ -260,6 +260,8 @@ namespace Alnovio.Controls
             // Unhooking the add-in event lets the add-in stop holding this page. Otherwise
             // selection changes would keep updating a discarded page.
             Globals.ThisAddIn.SelectedItemChanged -= ThisAddIn_SelectedItemChanged;
+            // The page is discarded, so a pending search does not fire on it.
+            _filterTimer.Dispose();
 
             SharedFilesRecords.Clear();
         }

@@ -154,14 +154,17 @@ namespace Alnovio.Controls
             UpdateInsertButtonState();
 
             var deleteFileAfterUpload = deleteAfterUpload;
-            // This callback can be raised off the UI thread, so list and button changes are
-            // marshalled through CallUiAction. The setting of AWSPath is not marshalled.
+            // This callback can be raised off the UI thread, so list, cancel action and button
+            // changes are marshalled through CallUiAction. The setting of AWSPath is not marshalled.
             Action<bool, string> resultAction = (resultSuccess, fileURL) => 
             {
-                if (_cancelActions.ContainsKey(uploadFileModel))
+                CallUiAction(() =>
                 {
-                    _cancelActions.Remove(uploadFileModel);
-                }
+                    if (_cancelActions.ContainsKey(uploadFileModel))
+                    {
+                        _cancelActions.Remove(uploadFileModel);
+                    }
+                });
 
                 if (resultSuccess)
                 {
@@ -199,8 +202,8 @@ namespace Alnovio.Controls
 
             Action cancelAction = null;
             // The cancel action comes back through an out parameter, so it is stored only after
-            // the call returns. If resultAction had already run by then, the stale entry is still
-            // added.
+            // the call returns. resultAction runs on the upload's thread and queues its removal
+            // on the UI thread, so the removal comes after this entry is stored.
             _awsClient.UploadFileAsync(uploadFileModel.FilePath, resultAction, out cancelAction, uploadFileModel.FileName, progressAction, (ex) => Settings.WriteExceptionLogFile(ex));
             _cancelActions.AddUpdateValue(uploadFileModel, cancelAction);
         }

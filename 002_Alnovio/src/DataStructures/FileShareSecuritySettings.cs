@@ -90,7 +90,7 @@ namespace Alnovio.DataStructures
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return WhoCanView.GetHashCode() ^ CopyProtection.GetHashCode() ^ Expiry.GetHashCode();
         }
     }
 }

@@ -185,13 +185,19 @@ namespace Alnovio.Helpers
         /// <summary>
         /// Per-property saves are suppressed while the action runs, then the file is written once.
         /// _isLoading is static, so saves from any instance are skipped during the action. If the
-        /// action throws, the flag stays set and later changes are not saved.
+        /// action throws, the flag is cleared and nothing is written.
         /// </summary>
         public void BulkUpdateProperties(Action<Settings> action)
         {
             _isLoading = true;
-            action(this);
-            _isLoading = false;
+            try
+            {
+                action(this);
+            }
+            finally
+            {
+                _isLoading = false;
+            }
             SaveToFile();
         }
 
@@ -302,13 +308,14 @@ namespace Alnovio.Helpers
             {
                 var serializer = new XmlSerializer(typeof(Settings));
 
-                // StreamWriter truncates the file before serializing, so an exception inside
-                // Serialize leaves it partly written.
-                using (TextWriter textWriter = new StreamWriter(SettingsFilePath))
+                // The settings are written to the backup first and then copied over the file, so
+                // a failed write leaves one whole copy for LoadFromFile to fall back on.
+                using (TextWriter textWriter = new StreamWriter(SettingsBackupFilePath))
                 {
                     serializer.Serialize(textWriter, this);
                     textWriter.Close();
                 }
+                File.Copy(SettingsBackupFilePath, SettingsFilePath, true);
             }
         }
 

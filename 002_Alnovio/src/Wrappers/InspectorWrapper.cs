@@ -89,7 +89,9 @@ namespace Alnovio.Wrappers
                 // The attachment's content must be on disk before the handler returns, because the
                 // upload runs later on another thread.
                 attachment.SaveAsFile(filePath);
-                var backgroundThread = new Thread(() =>
+                // Run through DoSafe, so a COM error on this thread is logged and shown rather
+                // than ending Outlook.
+                var backgroundThread = new Thread(() => Helpers.Settings.DoSafe(() =>
                                                       {
                                                           // If the user is not signed in, the login panel is
                                                           // shown first and the upload runs only after sign-in
@@ -103,7 +105,7 @@ namespace Alnovio.Wrappers
                                                                   true);
                                                           attachment.Delete();
                                                           Helpers.MarshalHelper.FinalReleaseComObject(ref attachment);
-                                                      });
+                                                      }));
 
                 // Cancelling stops Outlook from attaching the file, so the file was saved to a
                 // temp path first and the upload works from that copy.
