@@ -62,6 +62,9 @@ namespace Alnovio.Tests
             new AWSApiClient("alnovio-files", "pool").UploadFileAsync(path, (ok, key) => results.Add(Tuple.Create(ok, key)), out cancel, "large.bin",
                 (done, total) => { firstProgress.Set(); cancelled.Wait(); });
             firstProgress.Wait();
+            // The upload thread is given time to block on the transfer, as a user's remove comes
+            // a moment after the start; Mono can lose an abort that reaches it before it blocks.
+            Thread.Sleep(1000);
             cancel();
             cancelled.Set();
 
