@@ -45,8 +45,7 @@ namespace NortaVex
 
                     // Read after Serialize has written into the StringWriter. The writer is not
                     // flushed first.
-                    var result = stringWriter.ToString();
-                    return result;
+                    return stringWriter.ToString();
                 }
             }
         }
