@@ -15,7 +15,7 @@ namespace InstallFinalize
 	internal class AddinHelper
 	{
 		private static string RegistryAddinsPath = @"Software\Microsoft\Office\Outlook\Addins";
-		private static string OutlookPath = @"Software\Microsoft\Office";
+		private static string OfficePath = @"Software\Microsoft\Office";
 		private static string OutlookResiliencyPath = @"Software\Microsoft\Office\{0}\Outlook\Resiliency";
 		private static string PluginRegistryKeyName = "Alnovio";
 
@@ -27,13 +27,13 @@ namespace InstallFinalize
 
 		internal static void Uninstall(RegistryKey rootKey)
 		{
-			using (RegistryKey aekey = rootKey.OpenSubKey(RegistryAddinsPath, true))
+			using (RegistryKey addinsKey = rootKey.OpenSubKey(RegistryAddinsPath, true))
 			{
-				if (aekey != null)
+				if (addinsKey != null)
 				{
 					// Passing false means a missing key is not treated as an error, so
 					// uninstalling twice does not throw.
-					aekey.DeleteSubKeyTree(PluginRegistryKeyName, false);
+					addinsKey.DeleteSubKeyTree(PluginRegistryKeyName, false);
 				}
 			}
 
@@ -61,12 +61,12 @@ namespace InstallFinalize
 			// file has to sit beside it.
 			var manifest = String.Format(@"file:///{0}/Alnovio.vsto|vstolocal", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
 
-			using (RegistryKey aekey = rootKey.CreateSubKey(RegistryAddinsPath))
+			using (RegistryKey addinsKey = rootKey.CreateSubKey(RegistryAddinsPath))
 			{
 				// Create subkeys per addin(s)
-				if (aekey != null)
+				if (addinsKey != null)
 				{
-					using (RegistryKey keyAddin = aekey.CreateSubKey(PluginRegistryKeyName))
+					using (RegistryKey keyAddin = addinsKey.CreateSubKey(PluginRegistryKeyName))
 					{
 						if (keyAddin != null)
 						{
@@ -100,12 +100,12 @@ namespace InstallFinalize
 
 		internal static void RemoveFromDisabledItems(RegistryKey rootKey)
 		{
-			using (RegistryKey aekey = rootKey.OpenSubKey(OutlookPath, true))
+			using (RegistryKey officeKey = rootKey.OpenSubKey(OfficePath, true))
 			{
-				if (aekey != null)
+				if (officeKey != null)
 				{
 					//Loop through all installed Outlook versions
-					foreach (var outlookKey in aekey.GetSubKeyNames())
+					foreach (var outlookKey in officeKey.GetSubKeyNames())
 					{
 						// The key is opened from the root with the version name filled in, because
 						// each installed version keeps its own resiliency lists.
@@ -119,30 +119,30 @@ namespace InstallFinalize
 							//Perform removal on all the response values we are interested in
 							foreach (var subKeyName in ResiliencySubKeys)
 							{
-								using (RegistryKey keyCounters = keyResiliency.OpenSubKey(subKeyName, true))
+								using (RegistryKey keyList = keyResiliency.OpenSubKey(subKeyName, true))
 								{
-									if (keyCounters == null)
+									if (keyList == null)
 									{
 										continue;
 									}
 
-									foreach (var valueName in keyCounters.GetValueNames())
+									foreach (var valueName in keyList.GetValueNames())
 									{
 										try
 										{
 											// Values that are not byte arrays fail the cast and
 											// are skipped by the catch below.
-											byte[] bytes = (byte[]) keyCounters.GetValue(valueName);
+											byte[] bytes = (byte[]) keyList.GetValue(valueName);
 											if (bytes != null)
 											{
 												// The entries are stored as UTF-16 text, so they are
 												// decoded as Unicode before being matched by name.
-												var subKey = Encoding.Unicode.GetString(bytes);
+												var itemText = Encoding.Unicode.GetString(bytes);
 												// The match is case-insensitive and also removes any
 												// entry whose text merely contains the name.
-												if (subKey.ToLower().Contains("alnovio"))
+												if (itemText.ToLower().Contains("alnovio"))
 												{
-													keyCounters.DeleteValue(valueName);
+													keyList.DeleteValue(valueName);
 													InstallLogger.Log("Removed from Disabled Add-ins list.");
 												}
 											}

@@ -64,10 +64,10 @@ namespace InstallFinalize
 			var paramString = $"/{paramName}:";
 			// Only the first argument with this prefix is used, and an absent parameter yields
 			// null.
-			var outlookDll = processedArgs.FirstOrDefault(x => x.StartsWith(paramString));
-			if (outlookDll != null)
+			var paramArg = processedArgs.FirstOrDefault(x => x.StartsWith(paramString));
+			if (paramArg != null)
 			{
-				result = outlookDll.Substring(paramString.Length);
+				result = paramArg.Substring(paramString.Length);
 			}
 
 			return result;
