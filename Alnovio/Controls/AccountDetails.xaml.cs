@@ -86,7 +86,7 @@ namespace Alnovio.Controls
             foreach (TEnum val in  Enum.GetValues(typeof(TEnum)))
             {
                 // Create the radio button
-                RadioButton tmp = new RadioButton()
+                RadioButton radioButton = new RadioButton()
                 {
                     Content = val,
                     IsChecked = val.Equals(selectedValue),
@@ -97,13 +97,13 @@ namespace Alnovio.Controls
                 };
 
                 // Add event handler
-                tmp.Checked += delegate(object s, RoutedEventArgs e)
+                radioButton.Checked += delegate(object s, RoutedEventArgs e)
                 {
                     setValue(val);
                 };
 
                 // Insert into container
-                container.Children.Add(tmp);
+                container.Children.Add(radioButton);
             }
         }
 

@@ -29,7 +29,7 @@ namespace Alnovio.Controls
         /// Copy protection values hidden for each WhoCanView choice. Secret cannot be combined with
         /// public or passkey links.
         /// </summary>
-        private Dictionary<EnumWhoCanView, List<EnumCopyProtection>> _excludeWhoCanViewCopyPriotectionValues =
+        private Dictionary<EnumWhoCanView, List<EnumCopyProtection>> _excludeWhoCanViewCopyProtectionValues =
             new Dictionary<EnumWhoCanView, List<EnumCopyProtection>>()
             {
                 { EnumWhoCanView.Anyone, new List<EnumCopyProtection>() { EnumCopyProtection.Secret } },
@@ -111,7 +111,7 @@ namespace Alnovio.Controls
                 ShareTimeUnits.SelectionChanged += (s, e) =>
                 {
                     HandleOptionsChanged();
-                    NotifyPropertyChanged("TimeUnitMinimim", "TimeUnitMaximum");
+                    NotifyPropertyChanged("TimeUnitMinimum", "TimeUnitMaximum");
                 };
                 ShareTimeAmount.ValueChanged += (s, e) => { HandleOptionsChanged(); };
                 ExpiryDateTime.ValueChanged += (s, e) => { HandleOptionsChanged(); };
@@ -237,7 +237,7 @@ namespace Alnovio.Controls
             get { return this.ShareTimeUnits.GetSelectedEnumItemIntAttribute<EnumShareTimeUnits, ShareTimeUnitMaximum>(); }
         }
 
-        public int TimeUnitMinimim
+        public int TimeUnitMinimum
         {
             get { return this.ShareTimeUnits.GetSelectedEnumItemIntAttribute<EnumShareTimeUnits, ShareTimeUnitMinimum>(); }
         }
@@ -308,10 +308,10 @@ namespace Alnovio.Controls
                     // Only the first "showonViewer:" option from the preset is carried into later
                     // uploads. The list is reset on every selection, so options from an earlier
                     // preset are dropped.
-                    var showOnEmailer = preset.ParsedPresetOptions.ShareOptions.FirstOrDefault(x => x.StartsWith("showonViewer:"));
-                    if (!String.IsNullOrEmpty(showOnEmailer))
+                    var showOnViewer = preset.ParsedPresetOptions.ShareOptions.FirstOrDefault(x => x.StartsWith("showonViewer:"));
+                    if (!String.IsNullOrEmpty(showOnViewer))
                     {
-                        _predefinedShareOptions.Add(showOnEmailer);
+                        _predefinedShareOptions.Add(showOnViewer);
                     }
 
                     LoadShareSettings(preset.ParsedPresetOptions.UI);
@@ -606,7 +606,7 @@ namespace Alnovio.Controls
         {
             // Passkey links are offered only when all files are PDFs or images
 
-            EnumWhoCanView selectedEnum = value != null ? (EnumWhoCanView)value : WhoCanViewCombo.GetSelectedEnumItem<EnumWhoCanView>();
+            EnumWhoCanView selectedEnum = value ?? WhoCanViewCombo.GetSelectedEnumItem<EnumWhoCanView>();
             List<EnumWhoCanView> exclude = new List<EnumWhoCanView>();
 
             if (files != null)
@@ -629,10 +629,10 @@ namespace Alnovio.Controls
 
         private void LoadCopyProtectionCombo(EnumCopyProtection? value = null)
         {
-            EnumCopyProtection selectedEnum = value != null ? (EnumCopyProtection)value : CopyProtectionCombo.GetSelectedEnumItem<EnumCopyProtection>();
+            EnumCopyProtection selectedEnum = value ?? CopyProtectionCombo.GetSelectedEnumItem<EnumCopyProtection>();
             // When the WhoCanView value has no entry, exclude is null and no copy protection value
             // is hidden.
-            List<EnumCopyProtection> exclude = _excludeWhoCanViewCopyPriotectionValues.SafeGetValue(
+            List<EnumCopyProtection> exclude = _excludeWhoCanViewCopyProtectionValues.SafeGetValue(
                 WhoCanViewCombo.GetSelectedEnumItem<EnumWhoCanView>(), null);
             CopyProtectionCombo.LoadFromEnum(selectedEnum, exclude, false);
         }
@@ -945,7 +945,7 @@ namespace Alnovio.Controls
                 // A stored expiry date earlier than the picker's Minimum is raised to the Minimum;
                 // when the control is disabled, the bounds were just widened to the full DateTime
                 // range, so the stored date shows unchanged.
-                ExpiryDateTime.Value = ExpiryDateTime.Value = options.ExpiryDate.ToLocalTime() < ExpiryDateTime.Minimum ? ExpiryDateTime.Minimum : options.ExpiryDate.ToLocalTime();
+                ExpiryDateTime.Value = options.ExpiryDate.ToLocalTime() < ExpiryDateTime.Minimum ? ExpiryDateTime.Minimum : options.ExpiryDate.ToLocalTime();
             }
             else
             {

@@ -24,7 +24,7 @@ namespace Alnovio.Controls
         /// </summary>
         public RegistrationLinkPage()
         {
-            // Loads the XAML, which wires the Hyperlink to ReqistrationRequestNavigate and the OK
+            // Loads the XAML, which wires the Hyperlink to RegistrationRequestNavigate and the OK
             // button to OkButton_Click; neither handler fires without this call.
             InitializeComponent();
         }
@@ -53,7 +53,7 @@ namespace Alnovio.Controls
         /// </summary>
         /// <param name="sender">Object that raised the event.</param>
         /// <param name="e">Information about the event that was raised.</param>
-        private void ReqistrationRequestNavigate(object sender, RequestNavigateEventArgs e)
+        private void RegistrationRequestNavigate(object sender, RequestNavigateEventArgs e)
         {
             // A Hyperlink outside a navigation host does not open its target, so the default
             // browser is started here. This address is hard-coded apart from e.Uri and must be

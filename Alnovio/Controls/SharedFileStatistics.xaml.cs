@@ -31,7 +31,7 @@ namespace Alnovio.Controls
         {
             DoWithViewModel<SharedFileRecipientStatisticsViewModel>(sender, model =>
             {
-                if(!model.IsRecipientStatistisLoaded && !model.IsLoading)
+                if(!model.IsRecipientStatisticsLoaded && !model.IsLoading)
                 {
                     model.IsLoading = true;
                     // Fetched once per recipient. Until the reply arrives the loading flag stops
@@ -59,7 +59,7 @@ namespace Alnovio.Controls
                             {
                                 model.RecipientStatisticRecords.Add(new RecipientStatisticRecordViewModel(track));
                             }
-                            model.IsRecipientStatistisLoaded = true;
+                            model.IsRecipientStatisticsLoaded = true;
                         });
                     });
                 }

@@ -108,25 +108,25 @@ namespace Alnovio.Controls
 
         private Visibility VisibilityForPanel(string panelName)
         {
-            Func<bool, Visibility> response = (bool condition) => { return condition ? Visibility.Visible : Visibility.Collapsed; };
+            Func<bool, Visibility> toVisibility = (bool condition) => { return condition ? Visibility.Visible : Visibility.Collapsed; };
 
             switch (panelName)
             {
                 case "LoadingPage":
                     // A null _previousResponse means no page has arrived since construction or
                     // Refresh. The loading page covers that state.
-                    return response(_previousResponse == null);
+                    return toVisibility(_previousResponse == null);
                 case "ShareRecordSettings":
-                    return response(CurrentSettingsModel != null);
+                    return toVisibility(CurrentSettingsModel != null);
                 case "ShareRecordStatistics":
-                    return response(CurrentStatisticsModel != null);
+                    return toVisibility(CurrentStatisticsModel != null);
                 case "RecordsStats":
                     // The list panel is shown only when neither the settings nor the statistics
                     // view is open and at least one record exists. The four panels are stacked in
                     // one Grid, so only one of them should be Visible at a time.
-                    return response(CurrentSettingsModel == null && CurrentStatisticsModel == null && _shareRecords.Count > 0);
+                    return toVisibility(CurrentSettingsModel == null && CurrentStatisticsModel == null && _shareRecords.Count > 0);
                 case "NoRecords":
-                    return response(_previousResponse != null && _shareRecords.Count == 0);
+                    return toVisibility(_previousResponse != null && _shareRecords.Count == 0);
             }
 
             // Unknown panel names fall through to Hidden, which keeps layout space. The named
@@ -230,7 +230,7 @@ namespace Alnovio.Controls
             UpdatePanels();
         }
 
-        public void AndFileToStatistics(ShareFileResponse response)
+        public void AddFileToStatistics(ShareFileResponse response)
         {
             // A newly shared file goes to the top of the list, not the end. Otherwise it would sit
             // among older pages.
@@ -481,18 +481,18 @@ namespace Alnovio.Controls
                 SharedFilesRecords.ForEachWithIdx((model, idx) =>
                 {
                     // Sent Folder Priority Filter
-                    bool showForSentFolderFilter = false;
+                    bool hideForSentFolderFilter = false;
                     if (IsSentFolderActive && FilterModeCombo.GetSelectedEnumItem<EnumFilterMode>() == EnumFilterMode.Sent)
                     {
                         // In Sent mode a row is hidden unless its guid belongs to the selected
                         // sent message. _selectedMailItemInfo is non-null here only because
                         // IsSentFolderActive is set together with it in UpdateSelectedMailItem.
-                        showForSentFolderFilter = !_selectedMailItemInfo.ShareGuids.Contains(model.ShareInfo.ShareGuid);
+                        hideForSentFolderFilter = !_selectedMailItemInfo.ShareGuids.Contains(model.ShareInfo.ShareGuid);
                     }
 
                     // An empty search text matches every name, since IndexOf("") is 0. So with no
                     // search only the Sent filter can hide rows.
-                    model.IsFiltered = showForSentFolderFilter || (model.FileName.ToLower().IndexOf(searchText) < 0);
+                    model.IsFiltered = hideForSentFolderFilter || (model.FileName.ToLower().IndexOf(searchText) < 0);
                 });
             });
         }

@@ -153,7 +153,6 @@ namespace Alnovio.Controls
             FilesItemsControl.Items.Add(uploadFileModel);
             UpdateInsertButtonState();
 
-            var deleteFileAfterUpload = deleteAfterUpload;
             // This callback can be raised off the UI thread, so list, cancel action and button
             // changes are marshalled through CallUiAction. The setting of AWSPath is not marshalled.
             Action<bool, string> resultAction = (resultSuccess, fileURL) => 
@@ -184,7 +183,7 @@ namespace Alnovio.Controls
 
                 // The local file is deleted after both success and failure when deleteAfterUpload
                 // is set. Any exception from the delete is swallowed.
-                if (deleteFileAfterUpload && File.Exists(uploadFileModel.FilePath))
+                if (deleteAfterUpload && File.Exists(uploadFileModel.FilePath))
                 {
                     try
                     {
@@ -259,11 +258,11 @@ namespace Alnovio.Controls
         {
             if (OnInsertLinksButtonClick != null)
             {
-                var shareOptionName = FileShareOptions.GetShareOptions();
-                shareOptionName.Files = FilesItemsControl.Items.OfType<UploadedFileViewModel>().ToList();
-                shareOptionName.SuccessCallback = successfullCallback;
-                shareOptionName.InsertToMailEnd = insertToTheEnd;
-                OnInsertLinksButtonClick(this, new GenericEventArgs<UploadFilesData>(shareOptionName));
+                var shareOptions = FileShareOptions.GetShareOptions();
+                shareOptions.Files = FilesItemsControl.Items.OfType<UploadedFileViewModel>().ToList();
+                shareOptions.SuccessCallback = successfullCallback;
+                shareOptions.InsertToMailEnd = insertToTheEnd;
+                OnInsertLinksButtonClick(this, new GenericEventArgs<UploadFilesData>(shareOptions));
             }
         }
 

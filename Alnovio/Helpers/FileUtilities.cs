@@ -28,9 +28,9 @@ namespace Alnovio.Helpers
         /// For example, the prefix "doc" gives "doc-" followed by a new GUID. A null or empty
         /// prefix gives the GUID alone, with no extension.
         /// </summary>
-        public static string GetTempFileName(string folderName = null, string stringfileNamePrefix = null)
+        public static string GetTempFileName(string folderName = null, string fileNamePrefix = null)
         {
-            return Path.Combine(GetTempFolder(folderName), (string.IsNullOrEmpty(stringfileNamePrefix) ? "" : stringfileNamePrefix + "-") + Guid.NewGuid().ToString());
+            return Path.Combine(GetTempFolder(folderName), (string.IsNullOrEmpty(fileNamePrefix) ? "" : fileNamePrefix + "-") + Guid.NewGuid().ToString());
         }
 
         /// <summary>

@@ -390,13 +390,13 @@ namespace Alnovio.Helpers
 
         private static void loginPage_OnNotAUserClick(object panelWindow)
         {
-            var registrationOtions = new RegistrationLinkPage();
-            registrationOtions.OnOkButtonClick += (s, e) =>
+            var registrationPage = new RegistrationLinkPage();
+            registrationPage.OnOkButtonClick += (s, e) =>
                     {
                         PanelHelper.registrationPage_OnOkButtonClick(panelWindow);
                     };
 
-            PanelHelper.ShowPanel(registrationOtions, panelWindow);
+            PanelHelper.ShowPanel(registrationPage, panelWindow);
         }
 
         private static void registrationPage_OnOkButtonClick(object panelWindow)
@@ -568,7 +568,7 @@ namespace Alnovio.Helpers
                                 InspectorWrapper.AddLinkToEmail(
                                     panelWindow as Microsoft.Office.Interop.Outlook.Inspector,
                                     response.Share, e.Data.InsertToMailEnd);
-                                AndFileToStatistics(response);
+                                AddFileToStatistics(response);
                             },
                             successfull =>
                             {
@@ -851,7 +851,7 @@ namespace Alnovio.Helpers
         /// windows are skipped because of the return. Other windows pick up the new records when
         /// they next fetch.
         /// </summary>
-        private static void AndFileToStatistics(ShareFileResponse response)
+        private static void AddFileToStatistics(ShareFileResponse response)
         {
             lock (syncPanelsObject)
             {
@@ -862,7 +862,7 @@ namespace Alnovio.Helpers
                     {
                         Globals.ThisAddIn.CallUiAction(() =>
                         {
-                            statisticsPage.AndFileToStatistics(response);
+                            statisticsPage.AddFileToStatistics(response);
                         });
                         return;
                     }

@@ -16,7 +16,7 @@ namespace Alnovio.ViewModels
         /// <summary>
         /// This is a plain auto-property, so changing it raises no notification.
         /// </summary>
-        public bool IsRecipientStatistisLoaded { get; set; }
+        public bool IsRecipientStatisticsLoaded { get; set; }
 
         public bool IsLoading
         {

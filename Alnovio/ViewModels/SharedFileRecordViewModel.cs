@@ -47,8 +47,7 @@ namespace Alnovio.ViewModels
                 DateTime shareDateTime = ShareInfo.ShareTime.ToLocalTime();
                 // Shares from today show only a time, older ones only a date. Both sides are
                 // compared in local time after conversion.
-                var result = shareDateTime.Date == DateTime.Today ? shareDateTime.ToAlnovioDisplayTimeString() : shareDateTime.ToAlnovioDisplayDateString();
-                return result;
+                return shareDateTime.Date == DateTime.Today ? shareDateTime.ToAlnovioDisplayTimeString() : shareDateTime.ToAlnovioDisplayDateString();
             }
         }
         

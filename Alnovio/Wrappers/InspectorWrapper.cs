@@ -219,10 +219,10 @@ namespace Alnovio.Wrappers
                 }
 
                 // Offsets are written as ten zero-padded digits, so 57 becomes "0000000057".
-                var toReplace = "${{firstPart}}{0}${{secondPartPart}}".Apply(tagPos.ToString("D10"));
+                var toReplace = "${{firstPart}}{0}${{secondPart}}".Apply(tagPos.ToString("D10"));
                 // Only the digits after the header name are replaced; the text before and after it
                 // is kept through the named groups.
-                attachment = Regex.Replace(attachment, "(?<firstPart>.*{0})\\d*(?<secondPartPart>.*)"
+                attachment = Regex.Replace(attachment, "(?<firstPart>.*{0})\\d*(?<secondPart>.*)"
                                                            .Apply(headerValue.Item1), toReplace);
             }
 
