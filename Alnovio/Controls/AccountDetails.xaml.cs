@@ -61,7 +61,7 @@ namespace Alnovio.Controls
                 {
                     AlnovioActionsHelper.GetUserInfo((UserInfoResponse data) =>
                         {
-                            if (data.Status.StatusCode != 10120)
+                            if (data.Status.StatusCode != (int)NortaVex.EnumUserInfoStatus.Successfull)
                             {
                                 CallUiAction(() =>
                                     {

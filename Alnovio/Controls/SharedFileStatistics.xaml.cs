@@ -46,7 +46,7 @@ namespace Alnovio.Controls
 
                             // Any status other than 10450 hides the panel and shows the service
                             // message, leaving the flag false so a later check retries.
-                            if(data.Status.StatusCode != 10450)
+                            if(data.Status.StatusCode != (int)NortaVex.EnumSharedFileStatisticsStatus.Successfull)
                             {
                                 model.IsRecipientStatisticsVisible = false;
                                 Shared.Dialogs.SimpleDialog.ShowInfo(data.Status.StatusMessage, true, 300, 300);

@@ -46,7 +46,7 @@ namespace Alnovio.Helpers
                 // the status check.
                 result = ProcessResponse( data, () =>
                 {
-                    result &= data.Status.StatusCode == 10120;
+                    result &= data.Status.StatusCode == (int)NortaVex.EnumUserInfoStatus.Successfull;
 
                     if (result)
                     {
@@ -262,7 +262,7 @@ namespace Alnovio.Helpers
                                     // Only 10200 counts as a successful share. Any other status
                                     // shows its message as an error dialog and skips shareCallback
                                     // for that file, but the loop still goes on to the next file.
-                                    if (response.Status.StatusCode != 10200)
+                                    if (response.Status.StatusCode != (int)NortaVex.EnumShareFileStatus.Successfull)
                                     {
                                         Globals.ThisAddIn.CallUiAction(() =>
                                         {
@@ -321,7 +321,7 @@ namespace Alnovio.Helpers
                     {
                         ProcessResponse(data, () =>
                             {
-                                if (data.Status.StatusCode == 10120)
+                                if (data.Status.StatusCode == (int)NortaVex.EnumUserInfoStatus.Successfull)
                                 {
                                     UpdateUserData(data.User, data.AccessToken);
                                 }
@@ -357,7 +357,7 @@ namespace Alnovio.Helpers
                 {
                     // Stored user data is updated only on 10000. callback runs for any non-401
                     // response so the caller can show failures.
-                    if (loginData.Status.StatusCode == 10000)
+                    if (loginData.Status.StatusCode == (int)NortaVex.EnumLoginStatus.Successfull)
                     {
                         UpdateUserData(loginData.User, loginData.AccessToken);
                     }

@@ -292,7 +292,7 @@ namespace Alnovio.Helpers
 
                     // Any status code other than 10000 is treated as a failure, and the server's
                     // message is shown on the page.
-                    if (loginData.Status.StatusCode != 10000)
+                    if (loginData.Status.StatusCode != (int)EnumLoginStatus.Successfull)
                     {
                         loginPage.SetValidationMessage(loginData.Status.StatusMessage);
                         return;
@@ -371,7 +371,7 @@ namespace Alnovio.Helpers
             {
                 control.SetEnabledStatus(true);
                 
-                if (data.Status.StatusCode == 10160)
+                if (data.Status.StatusCode == (int)EnumResetPasswordStatus.EmailSent)
                 {
                     Globals.ThisAddIn.CallUiAction(
                         () => PanelHelper.ShowPasswordSent(panelWindow, email));
@@ -649,7 +649,7 @@ namespace Alnovio.Helpers
                 {
                     control.SetEnabledStatus(true);
 
-                    if (data.Status.StatusCode == 10220)
+                    if (data.Status.StatusCode == (int)EnumShareRecordsStatus.Successfull)
                     {
                         control.ProcessResponse(data);
                         return;
@@ -707,7 +707,7 @@ namespace Alnovio.Helpers
                             {
                                 newPasswordPage.SetEnabledStatus(true);
 
-                                if (data.Status.StatusCode != 10180)
+                                if (data.Status.StatusCode != (int)EnumUpdatePasswordStatus.UpdatedSuccessfully)
                                 {
                                     newPasswordPage.SetValidationMessage(
                                         data.Status.StatusMessage);
@@ -749,7 +749,7 @@ namespace Alnovio.Helpers
                     AlnovioActionsHelper.SaveNewPassword(oldLoginData.Password,
                         e.Data.NewPassword, data =>
                         {
-                            if (data.Status.StatusCode != 10180)
+                            if (data.Status.StatusCode != (int)EnumUpdatePasswordStatus.UpdatedSuccessfully)
                             {
                                 accountUpdatePage.SetEnabledStatus(true);
                                 accountUpdatePage.SetValidationMessage(
@@ -761,7 +761,7 @@ namespace Alnovio.Helpers
                             {
                                 accountUpdatePage.SetEnabledStatus(true);
 
-                                if (detailsData.Status.StatusCode != 10110)
+                                if (detailsData.Status.StatusCode != (int)EnumUpdateAccountDetailsStatus.Successfull)
                                 {
                                     accountUpdatePage.SetValidationMessage(
                                         detailsData.Status.StatusMessage);
